@@ -1,0 +1,25 @@
+using AppKit;
+using Foundation;
+
+namespace LauncherGuiForMac
+{
+    [Register("AppDelegate")]
+    public class AppDelegate : NSApplicationDelegate
+    {
+        public AppDelegate()
+        {
+        }
+
+        public override void DidFinishLaunching(NSNotification notification)
+        {
+        }
+
+        public override void WillTerminate(NSNotification notification)
+        {
+        }
+
+        void ReleaseDesignerOutlets()
+        {
+        }
+    }
+}
