@@ -1,0 +1,11 @@
+using LauncherFramework.Interfaces;
+
+namespace LauncherFramework.AbstractClasses
+{
+    public abstract class Network
+    {
+        protected IAlerts alerts;
+
+        public abstract bool CheckIfInternetConnected();
+    }
+}
