@@ -1,6 +1,7 @@
 using LauncherFramework.AbstractClasses;
 using LauncherFramework.Interfaces;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -15,7 +16,7 @@ namespace LauncherFramework.Tests
     /// </summary>
     public sealed class PackageServer : IDisposable
     {
-        public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        public readonly ConcurrentDictionary<string, byte[]> files = new ConcurrentDictionary<string, byte[]>();
         public readonly string address;
         private readonly HttpListener listener = new HttpListener();
 

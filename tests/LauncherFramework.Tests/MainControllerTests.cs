@@ -66,7 +66,7 @@ namespace LauncherFramework.Tests
             Assert.Equal(new[] { "No internet connection." }, alerts.errors);
 
             network.connected = true;
-            server.files.Remove("version");
+            server.files.TryRemove("version", out _);
             alerts.retry();
             Assert.Contains("404", alerts.errors[1]);
 
