@@ -11,7 +11,6 @@ namespace AppKit
 {
     public enum NSAlertStyle
     {
-        Warning,
         Informational,
         Critical
     }
