@@ -9,8 +9,8 @@ namespace LauncherGuiForMac
         internal const string BTN_TRY_AGAIN = "Try Again";
         
         public const string APPLICATION_NAME = "ClipDramatizer_2.0";
-        public const string APPLICATION_SERVER_URL = "http://downloads.example/ClipDramatizer_2.0";
+        public const string APPLICATION_SERVER_URL = "https://downloads.example/ClipDramatizer_2.0";
         public const string APPLICATION_TITLE_NAME = "ClipDramatizer 2.0";
-        public const string APPLICATION_VERSION_PATH = "http://downloads.example/ClipDramatizer_2.0/version-mac";
+        public const string APPLICATION_VERSION_PATH = "https://downloads.example/ClipDramatizer_2.0/version-mac";
     }
 }

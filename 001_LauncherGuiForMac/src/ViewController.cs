@@ -6,7 +6,6 @@ using LauncherFramework;
 
 namespace LauncherGuiForMac
 {
-    [Register("ViewController")]
     public partial class ViewController : NSViewController
     {
         MainController controller;
@@ -97,7 +96,7 @@ namespace LauncherGuiForMac
             networkSpeedLabel.StringValue = controller.GetConvertNetworkSpeedLabel();
             remainsAboutLabel.StringValue = controller.GetConvertTimeLeftLabel();
             receivingBytesLabel.StringValue = controller.GetConvertReceivingBytesLabel();
-            if (e.ProgressPercentage == 99)
+            if (e.ProgressPercentage >= 99)
             {
                 UnZipPackageView();
             }

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Foundation
 {
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class)]
     public class RegisterAttribute : Attribute
     {
         public RegisterAttribute(string name)

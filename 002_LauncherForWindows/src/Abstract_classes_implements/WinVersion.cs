@@ -19,7 +19,11 @@ namespace LauncherForWindows.Abstract_classes_implements
         public override int GetKeyVersionValue()
         {
 
-            string version = (string)GetKeyVersion().GetValue("version");
+            string version;
+            using (RegistryKey key = GetKeyVersion())
+            {
+                version = (string)key.GetValue("version");
+            }
             if (String.IsNullOrEmpty(version))
             {
                 return 0;
@@ -42,7 +46,10 @@ namespace LauncherForWindows.Abstract_classes_implements
         /// </summary>
         public override void SetKeyVersionValue(int version, string newPath)
         {
-            GetKeyVersion().SetValue("version", version.ToString());
+            using (RegistryKey key = GetKeyVersion())
+            {
+                key.SetValue("version", version.ToString());
+            }
         }
 
 
