@@ -50,7 +50,7 @@ namespace LauncherForWindows
             }
         }
 
-        public void ShowInfoWithNewUpdate(Action callbackDonwload, Action callbackLaunch)
+        public void ShowInfoWithNewUpdate(Action callbackDownload, Action callbackLaunch)
         {
             throw new Exception();
 

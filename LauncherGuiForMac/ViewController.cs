@@ -75,7 +75,7 @@ namespace LauncherGuiForMac
         }
         #endregion Controller views subscribe
 
-        #region Donwload views tasks 
+        #region Download views tasks
         private void StartDownload()
         {
             downloadButton.Hidden = true;
