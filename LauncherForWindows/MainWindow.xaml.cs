@@ -122,7 +122,7 @@ namespace LauncherForWindows
 
         private void Download()
         {
-            controller.DownloadPackage((sender1, e1) => ShowDownloadProgress(e1));
+            controller.DownloadPackage((sender, e) => ShowDownloadProgress(e));
         }
 
 
